@@ -29,7 +29,17 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T component = new T();
+            // As in the engine, assets can't be loaded while a component is being constructed.
+            Resources.loadAllowed = false;
+            T component;
+            try
+            {
+                component = new T();
+            }
+            finally
+            {
+                Resources.loadAllowed = true;
+            }
             component.gameObject = this;
             components.Add(component);
             return component;
@@ -136,9 +146,14 @@ namespace UnityEngine
     public static class Resources
     {
         public static Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        public static bool loadAllowed = true;
 
         public static T Load<T>(string path) where T : Object
         {
+            if (!loadAllowed)
+            {
+                throw new InvalidOperationException("Load is not allowed in a component constructor or field initializer; call it in Awake.");
+            }
             assets.TryGetValue(path, out Object asset);
             return asset as T;
         }

@@ -28,10 +28,13 @@ namespace Pirate
         // entry all refer to this one object.
         public GameObject PirateBody;
 
-        private GameObject PirateDisplay = Resources.Load<GameObject>("prefabs/characterdisplays/CaptainDisplay");
+        private GameObject PirateDisplay;
 
         public void Awake()
         {
+            // Loaded here, not in the field initializer: the engine refuses loads while it constructs the plugin.
+            PirateDisplay = Resources.Load<GameObject>("prefabs/characterdisplays/CaptainDisplay");
+
             // The source body is cloned rather than edited, so the original character keeps its
             // own setup. The true argument asks PrefabAPI to register the clone for networking.
             PirateBody = PrefabAPI.InstantiateClone(Resources.Load<GameObject>("Prefabs/CharacterBodies/CaptainBody"), "ThePirate", true);
