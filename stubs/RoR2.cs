@@ -7,11 +7,6 @@ using UnityEngine;
 
 namespace RoR2
 {
-    public class ModelLocator : MonoBehaviour
-    {
-        public Transform modelBaseTransform;
-    }
-
     public class GenericSkill : MonoBehaviour
     {
         // Set through reflection, by the plugin as by the game's content.

@@ -30,12 +30,11 @@ namespace RoR2
             return asset;
         }
 
-        // A body with a model and four skill slots, each a one-variant family with its own icon.
+        // A body with four skill slots, each a one-variant family with its own icon.
         private static GameObject Body(string name)
         {
             GameObject body = Asset("prefabs/characterbodies/" + name);
             body.AddComponent<CharacterBody>().baseNameToken = name.ToUpper() + "_NAME";
-            body.AddComponent<ModelLocator>().modelBaseTransform = new GameObject("mdl" + name).AddComponent<Transform>();
             SkillLocator skillLocator = body.AddComponent<SkillLocator>();
             skillLocator.allSkills = new GenericSkill[4];
             for (int i = 0; i < 4; i++)

@@ -39,8 +39,6 @@ namespace Pirate
             // own setup. The true argument asks PrefabAPI to register the clone for networking.
             PirateBody = PrefabAPI.InstantiateClone(Resources.Load<GameObject>("Prefabs/CharacterBodies/CaptainBody"), "ThePirate", true);
 
-            GameObject model = PirateBody.GetComponent<ModelLocator>().modelBaseTransform.gameObject;
-
             // The inherited skill components are removed so that only the four slots added below
             // exist. DestroyImmediate is used so they are gone before the new components are added
             // and looked up in the same call.
@@ -49,9 +47,7 @@ namespace Pirate
                 UnityEngine.Object.DestroyImmediate(genericSkill);
             }
 
-            SkillLocator skillLocator;
-
-            skillLocator = PirateBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = PirateBody.GetComponent<SkillLocator>();
 
             // The locator's skill list is emptied so it holds no references to the components
             // destroyed above.
@@ -183,9 +179,8 @@ namespace Pirate
             autoShotgunSkillDef.skillNameToken = "AutoShotgun";
             LoadoutAPI.AddSkillDef(autoShotgunSkillDef);
 
-            GameObject gameObject = PirateBody;
-            SkillLocator component = gameObject.GetComponent<SkillLocator>();
-            Skills.SkillFamily primaryFamily = component.primary.skillFamily;
+            SkillLocator skillLocator = PirateBody.GetComponent<SkillLocator>();
+            Skills.SkillFamily primaryFamily = skillLocator.primary.skillFamily;
             // Each family was created with exactly one variant, so index 0 is the only entry and
             // must be filled for the slot to hold a skill.
             primaryFamily.variants[0] = new Skills.SkillFamily.Variant
@@ -220,7 +215,7 @@ namespace Pirate
             shockBombSkillDef.skillNameToken = "Shock Bomb";
             LoadoutAPI.AddSkillDef(shockBombSkillDef);
 
-            Skills.SkillFamily secondaryFamily = component.secondary.skillFamily;
+            Skills.SkillFamily secondaryFamily = skillLocator.secondary.skillFamily;
             secondaryFamily.variants[0] = new Skills.SkillFamily.Variant
             {
                 skillDef = shockBombSkillDef,
@@ -255,7 +250,7 @@ namespace Pirate
             dashlaneSkillDef.skillNameToken = "Dashline";
             LoadoutAPI.AddSkillDef(dashlaneSkillDef);
 
-            Skills.SkillFamily utilityFamily = component.utility.skillFamily;
+            Skills.SkillFamily utilityFamily = skillLocator.utility.skillFamily;
             utilityFamily.variants[0] = new Skills.SkillFamily.Variant
             {
                 skillDef = dashlaneSkillDef,
@@ -289,7 +284,7 @@ namespace Pirate
             airstrikeSkillDef.skillNameToken = "WHATS IN THE SKY?!";
             LoadoutAPI.AddSkillDef(airstrikeSkillDef);
 
-            Skills.SkillFamily specialFamily = component.special.skillFamily;
+            Skills.SkillFamily specialFamily = skillLocator.special.skillFamily;
             specialFamily.variants[0] = new Skills.SkillFamily.Variant
             {
                 skillDef = airstrikeSkillDef,
