@@ -51,10 +51,7 @@ namespace Pirate
 
             // The locator's skill list is emptied so it holds no references to the components
             // destroyed above.
-            Reflection.SetFieldValue<GenericSkill[]>(skillLocator, "allSkills", new GenericSkill[]
-            {
-
-            });
+            Reflection.SetFieldValue<GenericSkill[]>(skillLocator, "allSkills", new GenericSkill[0]);
 
             // Each slot follows the same steps: a new GenericSkill, a one-variant family
             // registered with SkillAPI, then the family written into the private field by
