@@ -147,11 +147,3 @@ namespace RoR2.Skills
         public SkillDef defaultSkillDef => variants[0].skillDef;
     }
 }
-
-namespace RoR2.Networking
-{
-    // Submachinegun.cs imports this namespace, and a namespace exists in an assembly only through a type.
-    internal class NetworkingNamespace
-    {
-    }
-}

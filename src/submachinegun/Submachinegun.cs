@@ -2,7 +2,6 @@ using RoR2;
 using UnityEngine;
 using EntityStates.Captain.Weapon;
 using EntityStates;
-using RoR2.Networking;
 
 namespace submachinegun
 {
@@ -48,7 +47,7 @@ namespace submachinegun
                     aimVector = aimRay.direction,
                     minSpread = 0f,
                     maxSpread = base.characterBody.spreadBloomAngle * 0f,
-                    bulletCount = (uint)1,
+                    bulletCount = 1,
                     procCoefficient = 2f,
                     damage = base.characterBody.damage * 2f,
                     force = 3f,
